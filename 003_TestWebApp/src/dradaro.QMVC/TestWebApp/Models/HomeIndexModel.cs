@@ -1,0 +1,14 @@
+namespace dradaro.QMVC.TestWebApp.Models
+{
+    public class HomeIndexModel
+    {
+        private string printMSG;
+
+        public string PrintMSG
+        {
+            get { return printMSG; }
+            set { printMSG = value; }
+        }
+    }
+
+}
