@@ -4,6 +4,8 @@ using System.Web;
 using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using dradaro.QMVC;
 
 namespace valnovel.EeasyMVC
 {
@@ -20,6 +22,7 @@ namespace valnovel.EeasyMVC
         /// <param name="app"></param>
         /// <param name="default_controller"></param>
         /// <param name="default_action"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void RegisterMVC(HttpApplication app, string default_controller, string default_action)
         {
             DefaultController = default_controller;
@@ -27,8 +30,9 @@ namespace valnovel.EeasyMVC
 
             // 在映射的时候采用路由表方法
             app.BeginRequest += new EventHandler(app_BeginRequest);
+            if (controllers.Count > 0) return;
 
-            foreach (Type t in app.GetType().Assembly.GetTypes())
+            foreach (Type t in app.GetType().BaseType.Assembly.GetTypes())
             {
                 if (t.IsPublic && t.IsSubclassOf(typeof(ControllerBase)))
                 {
@@ -94,15 +98,15 @@ namespace valnovel.EeasyMVC
                     {
                         object controller = Activator.CreateInstance(oControllerType);
                         ControllerBase xController = controller as ControllerBase;
-                        xController.init(context);
+                        xController.init(new HttpContextWrapper(context), controllerName, actionName, new string[0]);
                         MethodInfo oControllerMethod = oControllerType.GetMethod(actionName, BindingFlags.Public | BindingFlags.Instance);
                         if (oControllerMethod == null) continue;
                         object result = oControllerMethod.Invoke(xController, new object[] { });
 
-                        if (result is ViewResult)
+                        if (result is dradaro.QMVC.ViewResult)
                         {
                             // 直接显示
-                            PrintResult(result as ViewResult, xController);
+                            PrintResult(result as dradaro.QMVC.ViewResult, xController);
                         }
                         else
                         {
@@ -112,12 +116,13 @@ namespace valnovel.EeasyMVC
                                 context.Response.Write(result.ToString());
                             }
                         }
+                        context.Response.End();
                     }
                 }
             }
         }
 
-        private static void PrintResult(ViewResult viewResult, ControllerBase controller)
+        private static void PrintResult(dradaro.QMVC.ViewResult viewResult, ControllerBase controller)
         {
             controller.Response.Write("ViewResult页面好了，ThemeName=" + viewResult.ThemeName + ",ViewName=" + viewResult.ViewName);
         }

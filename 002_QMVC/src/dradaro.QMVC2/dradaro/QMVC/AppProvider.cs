@@ -65,6 +65,9 @@ namespace dradaro.QMVC.APPS
                     break;
             }
             Type controller = app_controllers.GetController(controllerName);
+            AppRouter approuter = approuters[controllerName + QMVCCore.Controller_Lastfix];
+            if (controller == null && approuter != null)
+                controller = approuter.ControllerType;
             if (controller != null)
             {
                 APPController controllerInstance = Activator.CreateInstance(controller) as APPController;

@@ -8,7 +8,7 @@ namespace dradaro.QMVC.TestWebApp.lib
     {
         public ControllerBase LoadUrl(HttpContextBase context, string sys_url)
         {
-            base.init(context, "MyRouterDemo", "index", sys_url);
+            base.init(context, "MyRouterDemo", "index", new string[] { sys_url });
             return this;
         }
 

@@ -33,10 +33,10 @@ namespace dradaro.QMVC.APPS
             initedBAZ = true;
             UrlRouter uRouter = new UrlRouter();
             dradaro.QMVC.Router.RouterManager.SetRouter(uRouter);
-            foreach (string dir in Directory.GetDirectories(root_path + "\\APPS"))
+            foreach (string dir in Directory.GetDirectories(Path.Combine(root_path, "APPS")))
             {
                 AppLoadInfo cfg = new AppLoadInfo();
-                cfg.LoadConfig(dir.Substring(dir.LastIndexOf("\\") + 1));
+                cfg.LoadConfig(Path.GetFileName(dir));
                 if (cfg.Enable)
                 {
                     Assembly assembly;
@@ -46,7 +46,7 @@ namespace dradaro.QMVC.APPS
                     }
                     else if (cfg.Assembly.StartsWith("file:"))
                     {
-                        assembly = Assembly.LoadFrom(dir + "\\Bin\\" + cfg.Assembly.Substring("file:".Length));
+                        assembly = Assembly.LoadFrom(Path.Combine(dir, "Bin", cfg.Assembly.Substring("file:".Length)));
                     }
                     else
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Xml.Linq;
 using System.Collections.Specialized;
 namespace dradaro.QMVC.APPS.App
@@ -46,7 +47,7 @@ namespace dradaro.QMVC.APPS.App
       /// <param name="appID"></param>
         public void LoadConfig(string appID)
         {
-            string cfgpath = APPManager.dradaroRootPath + "\\Apps\\" + appID + "\\app.config";
+            string cfgpath = Path.Combine(APPManager.dradaroRootPath, "APPS", appID, "app.config");
             configXml = XElement.Load(cfgpath);
             Name = configXml.Attribute("name").Value;
             Version = configXml.Attribute("version").Value;

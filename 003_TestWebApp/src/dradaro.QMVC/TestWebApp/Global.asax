@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="dradaro.QMVC.TestWebApp.Global" %>
