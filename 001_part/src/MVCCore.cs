@@ -99,8 +99,8 @@ namespace valnovel.EeasyMVC
                         object controller = Activator.CreateInstance(oControllerType);
                         ControllerBase xController = controller as ControllerBase;
                         xController.init(new HttpContextWrapper(context), controllerName, actionName, new string[0]);
-                        MethodInfo oControllerMethod = oControllerType.GetMethod(actionName, BindingFlags.Public | BindingFlags.Instance);
-                        if (oControllerMethod == null) continue;
+                        MethodInfo oControllerMethod = oControllerType.GetMethod(actionName, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                        if (oControllerMethod == null || oControllerMethod.IsSpecialName || !oControllerMethod.DeclaringType.IsSubclassOf(typeof(ControllerBase))) continue;
                         object result = oControllerMethod.Invoke(xController, new object[] { });
 
                         if (result is dradaro.QMVC.ViewResult)

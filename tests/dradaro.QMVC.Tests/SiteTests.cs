@@ -25,7 +25,8 @@ namespace dradaro.QMVC.Tests
         [Fact]
         public void MissingActionIsAnEmpty404AndAnActionWithoutDotActionIsNotRouted()
         {
-            Assert.Equal("", site.Body("/Home/Nope.action", HttpStatusCode.NotFound));
+            foreach (string url in new[] { "/Home/Nope.action", "/Home/ToString.action", "/Home/View.action" })
+                Assert.Equal("", site.Body(url, HttpStatusCode.NotFound));
             Assert.Contains("/Home/Index", site.Body("/Home/Index", HttpStatusCode.NotFound));
         }
 
@@ -45,7 +46,8 @@ namespace dradaro.QMVC.Tests
         public void EeasyMVCWritesNothingForAnUnknownControllerOrAction()
         {
             Assert.DoesNotContain("ViewResult", site.Body("/Nobody/Index", HttpStatusCode.NotFound));
-            Assert.DoesNotContain("ViewResult", site.Body("/HomeController/Nope", HttpStatusCode.NotFound));
+            foreach (string url in new[] { "/HomeController/Nope", "/HomeController/ToString", "/HomeController/Equals" })
+                Assert.DoesNotContain("ViewResult", site.Body(url, HttpStatusCode.NotFound));
         }
     }
 
@@ -90,7 +92,7 @@ namespace dradaro.QMVC.Tests
         [Fact]
         public void UnknownControllerUnknownAppAndDisabledAppAre404()
         {
-            foreach (string url in new[] { "/Default/Nope", "/Other/x", "/Off/Home" })
+            foreach (string url in new[] { "/Default/Nope", "/Other/x", "/Off/Home", "/Default/Home/get_appID.action" })
                 site.Body(url, HttpStatusCode.NotFound);
         }
 

@@ -17,8 +17,8 @@ namespace dradaro.QMVC
             ControllerBase controller = RouterManager.Router.LoadUrl(context, rawUrl);
             if (controller != null)
             {
-                MethodInfo method = controller.GetType().GetMethod(controller.ActionName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
-                if (method != null)
+                MethodInfo method = controller.GetType().GetMethod(controller.ActionName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                if (method != null && !method.IsSpecialName && method.DeclaringType.IsSubclassOf(typeof(ControllerBase)))
                 {          
                     object m = method.Invoke(controller, new object[0]);
                     if (m is ViewResult)
