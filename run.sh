@@ -6,7 +6,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 port=${1:-8080}
 site=${2:-}
 if [ -z "$site" ]; then
-    site=$here/003_TestWebApp/src/dradaro.QMVC/TestWebApp
+    site=$here/src/TestWebApp
     dotnet build "$site/TestWebApp.csproj" -nologo -v q
 fi
 site=$(cd "$site" && pwd)

@@ -14,7 +14,7 @@ namespace dradaro.QMVC.Tests
     public class Site : IDisposable
     {
         public static readonly string Root = FindRoot();
-        public readonly string Folder = Path.Combine(Root, "003_TestWebApp/src/dradaro.QMVC/TestWebApp");
+        public readonly string Folder = Path.Combine(Root, "src/TestWebApp");
         readonly string copy;
         readonly Process server;
         readonly HttpClient client = new HttpClient();
