@@ -83,30 +83,29 @@ namespace valnovel.EeasyMVC
                 routeExpression = routeExpression.Replace("{action}", @"(?<action>\w+)");
 
                 rxRoute = new Regex(routeExpression);
-                MatchCollection links = rxRoute.Matches(rawURL);
-                if (links.Count > 0)
+                MatchCollection matches = rxRoute.Matches(rawURL);
+                if (matches.Count > 0)
                 {
                     string controllerName = DefaultController;
                     string actionName = DefaultAction;
-                    if (links[0].Groups["controller"].Success) controllerName = links[0].Groups["controller"].Value;
-                    if (links[0].Groups["action"].Success) actionName = links[0].Groups["action"].Value;
+                    if (matches[0].Groups["controller"].Success) controllerName = matches[0].Groups["controller"].Value;
+                    if (matches[0].Groups["action"].Success) actionName = matches[0].Groups["action"].Value;
 
                     // 查找 Controller
                     Type oControllerType;
                     controllers.TryGetValue((controllerName ?? string.Empty).ToLower(), out oControllerType);
                     if (oControllerType != null)
                     {
-                        object controller = Activator.CreateInstance(oControllerType);
-                        ControllerBase xController = controller as ControllerBase;
-                        xController.init(new HttpContextWrapper(context), controllerName, actionName, new string[0]);
+                        ControllerBase controller = Activator.CreateInstance(oControllerType) as ControllerBase;
+                        controller.init(new HttpContextWrapper(context), controllerName, actionName, new string[0]);
                         MethodInfo oControllerMethod = oControllerType.GetMethod(actionName, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
                         if (oControllerMethod == null || oControllerMethod.IsSpecialName || !oControllerMethod.DeclaringType.IsSubclassOf(typeof(ControllerBase))) continue;
-                        object result = oControllerMethod.Invoke(xController, new object[] { });
+                        object result = oControllerMethod.Invoke(controller, new object[] { });
 
                         if (result is dradaro.QMVC.ViewResult)
                         {
                             // 直接显示
-                            PrintResult(result as dradaro.QMVC.ViewResult, xController);
+                            PrintResult(result as dradaro.QMVC.ViewResult, controller);
                         }
                         else
                         {

@@ -38,7 +38,7 @@ namespace dradaro.QMVC
         /// <summary>
         /// ActionName=Action Name;
         /// ThemeName=Default;
-        /// controllerName=测器名;
+        /// controllerName=控制器名;
         /// </summary>
         /// <returns></returns>
         public ViewResult View()
@@ -83,7 +83,7 @@ namespace dradaro.QMVC
         /// <summary>
         /// ActionName=Action Name;
         /// ThemeName=Default;
-        /// controllerName=测器名;
+        /// controllerName=控制器名;
         /// </summary>
         /// <param name="Model"></param>
         /// <returns></returns>
@@ -96,7 +96,7 @@ namespace dradaro.QMVC
         /// <summary>
         /// 指定视图名称
         /// ThemeName=Default;
-        /// controllerName=测器名;
+        /// controllerName=控制器名;
         /// </summary>
         /// <param name="ViewName">视图模版名称</param>
         /// <returns></returns>
@@ -109,7 +109,7 @@ namespace dradaro.QMVC
         /// <summary>
         /// 指定视图名称
         /// ThemeName=Default;
-        /// controllerName=测器名;
+        /// controllerName=控制器名;
         /// </summary>
         /// <param name="ViewName">视图模版名称</param>
         /// <param name="Model"></param>

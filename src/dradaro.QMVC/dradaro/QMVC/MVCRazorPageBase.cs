@@ -56,14 +56,14 @@ namespace dradaro.QMVC
         {
             this.Context = parentPage.Context;
 
-            MVCRzorPageBase WPageBase = parentPage as MVCRzorPageBase;
-            if (WPageBase != null)
+            MVCRzorPageBase parentMVCPage = parentPage as MVCRzorPageBase;
+            if (parentMVCPage != null)
             {
-                _viewBag = WPageBase.ViewBag;
-                if (WPageBase.Model is IMVCModel)
+                _viewBag = parentMVCPage.ViewBag;
+                if (parentMVCPage.Model is IMVCModel)
                 {
-                    IMVCModel model = (IMVCModel)WPageBase.Model;
-                    model.Init(WPageBase);
+                    IMVCModel model = (IMVCModel)parentMVCPage.Model;
+                    model.Init(parentMVCPage);
                 }
             }
             base.ConfigurePage(parentPage);

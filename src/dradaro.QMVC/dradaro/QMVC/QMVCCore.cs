@@ -20,14 +20,14 @@ namespace dradaro.QMVC
                 MethodInfo method = controller.GetType().GetMethod(controller.ActionName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
                 if (method != null && !method.IsSpecialName && method.DeclaringType.IsSubclassOf(typeof(ControllerBase)))
                 {          
-                    object m = method.Invoke(controller, new object[0]);
-                    if (m is ViewResult)
+                    object result = method.Invoke(controller, new object[0]);
+                    if (result is ViewResult)
                     {
-                        PrintResult(m as ViewResult, controller);
+                        PrintResult(result as ViewResult, controller);
                     }
-                    else if (m != null)
+                    else if (result != null)
                     {
-                        context.Response.Write(m.ToString());
+                        context.Response.Write(result.ToString());
                     }
                     context.Response.End();
                 }
@@ -45,10 +45,10 @@ namespace dradaro.QMVC
         }
         public static void PrintResultToStream(ViewResult viewResult, ControllerBase controller, TextWriter writer)
         {
-            string virl = viewResult.get_ViewPath();
-            Type type = BuildManager.GetCompiledType(virl);
-            var instanse = Activator.CreateInstance(type);
-            if (instanse == null)
+            string virtualPath = viewResult.get_ViewPath();
+            Type type = BuildManager.GetCompiledType(virtualPath);
+            var instance = Activator.CreateInstance(type);
+            if (instance == null)
             {
                 controller.Response.Write("instanse is null");
             }
@@ -57,13 +57,13 @@ namespace dradaro.QMVC
                 MVCRzorPageBase pageInstance;
                 try
                 {
-                    pageInstance = (MVCRzorPageBase)instanse;
+                    pageInstance = (MVCRzorPageBase)instance;
                 }
                 catch
                 {
-                    throw new Exception(instanse.GetType().FullName + ":" + instanse.GetType().BaseType.FullName + ",page:" + virl + " convert error.");
+                    throw new Exception(instance.GetType().FullName + ":" + instance.GetType().BaseType.FullName + ",page:" + virtualPath + " convert error.");
                 }
-                pageInstance.VirtualPath = virl;
+                pageInstance.VirtualPath = virtualPath;
                 HttpContextBase ctx = controller.Context;
                 pageInstance.Context = ctx;
                 pageInstance.Model = viewResult.Model;

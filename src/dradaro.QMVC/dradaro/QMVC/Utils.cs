@@ -22,12 +22,12 @@ namespace dradaro.QMVC
                     }
                     i++;
                 }
-            string[] reslut = new string[i];
+            string[] result = new string[i];
             for (int j = 0; j < i; j++)
             {
-                reslut[j] = strs[j];
+                result[j] = strs[j];
             }
-            return reslut;
+            return result;
         }
     }
 
@@ -42,7 +42,7 @@ namespace dradaro.QMVC
             if (!dic.TryGetValue(binder.Name.ToLower(), out result))
             {
                 result = string.Empty;
-            };
+            }
             return true;
         }
         public override bool TrySetMember(System.Dynamic.SetMemberBinder binder, object value)

@@ -12,7 +12,7 @@ namespace dradaro.QMVC.APPS
     {
         public const string DEFAULT_CONTROLLER = "Home";
         public const string DEFAULT_ACTION = "Index";
-        static bool initedBAZ = false;
+        static bool inited = false;
         public static string DefaultAPP = "Default";//当URL地址没有时返回的APP名称
         /// <summary>
         /// ASPNET_ROOT，如C:/xxx/club
@@ -28,9 +28,9 @@ namespace dradaro.QMVC.APPS
         {
             APPManager.DefaultAPP = DefaultAPP;
             dradaroRootPath = root_path;
-            if (initedBAZ)
+            if (inited)
                 throw new Exception("APPManager is inited.");
-            initedBAZ = true;
+            inited = true;
             UrlRouter uRouter = new UrlRouter();
             dradaro.QMVC.Router.RouterManager.SetRouter(uRouter);
             foreach (string dir in Directory.GetDirectories(Path.Combine(root_path, "APPS")))
