@@ -25,9 +25,9 @@ namespace dradaro.QMVC.Tests
         {
             HomeController controller = new HomeController();
             controller.init(null, "Home", "Index", new string[0]);
-            Assert.Equal("~/DefaultViews/Home/Other.cshtml", controller.View("Other").get_ViewPath());
-            Assert.Equal("~/BlueViews/Home/Index.cshtml", controller.ViewTheme("Blue").get_ViewPath());
-            Assert.Equal("~/Other.cshtml", controller.ViewTemplate("~/Other.cshtml").get_ViewPath());
+            Assert.Equal("~/DefaultViews/Home/Other.cshtml", controller.View("Other").ViewPath);
+            Assert.Equal("~/BlueViews/Home/Index.cshtml", controller.ViewTheme("Blue").ViewPath);
+            Assert.Equal("~/Other.cshtml", controller.ViewTemplate("~/Other.cshtml").ViewPath);
         }
 
         [Fact]
@@ -38,7 +38,7 @@ namespace dradaro.QMVC.Tests
             APPController controller = app.RouteController(null, new[] { "Registered", "Go.action", "x" });
             Assert.IsType<RegisteredController>(controller);
             Assert.Equal("Reg", controller.appID);
-            Assert.Equal("~/APPS/Reg/DefaultViews/Registered/Go.cshtml", controller.View().get_ViewPath());
+            Assert.Equal("~/APPS/Reg/DefaultViews/Registered/Go.cshtml", controller.View().ViewPath);
         }
 
         [Fact]

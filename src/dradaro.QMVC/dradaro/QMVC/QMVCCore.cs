@@ -45,7 +45,7 @@ namespace dradaro.QMVC
         }
         public static void PrintResultToStream(ViewResult viewResult, ControllerBase controller, TextWriter writer)
         {
-            string virtualPath = viewResult.get_ViewPath();
+            string virtualPath = viewResult.ViewPath;
             Type type = BuildManager.GetCompiledType(virtualPath);
             var instance = Activator.CreateInstance(type);
             if (instance == null)

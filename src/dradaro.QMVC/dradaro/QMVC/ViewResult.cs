@@ -16,9 +16,9 @@ namespace dradaro.QMVC
         public object Model;
         string ControllerName;
         TemplateUrlHandler OnGetTemplate;
-        public string get_ViewPath()
+        public string ViewPath
         {
-            return OnGetTemplate(ThemeName,ControllerName,ViewName);
+            get { return OnGetTemplate(ThemeName,ControllerName,ViewName); }
         }
         public ViewResult(string viewName,string themeName,string controllerName,TemplateUrlHandler OnGetTemplate)
         {
