@@ -26,7 +26,7 @@ namespace dradaro.QMVC.Router
         }
         public Type GetController(string controller)
         {
-            string name = (controller + "Controller").ToLower();
+            string name = (controller + QMVCCore.Controller_Lastfix).ToLower();
             if (ContainsKey(name))
                 return this[name];
             else
